@@ -139,6 +139,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            // A scene the host loaded between frames is built first; one a script loads, at the end.
             SceneManager.Apply();
             Time.frameCount++;
             Input.NextFrame();
