@@ -20,11 +20,11 @@ public class StartGame : MonoBehaviour
         // The flag makes sure the scene-change coroutine starts only once.
         if (!startLaunched)
         {
-            StartCoroutine(StartGameosto());
+            StartCoroutine(StartGameAfterVideo());
             startLaunched = true;
         }
     }
-    IEnumerator StartGameosto()
+    IEnumerator StartGameAfterVideo()
     {
         // Waits for the video's whole length in seconds plus one second before loading Room_01, so
         // the video can finish first.
