@@ -221,17 +221,17 @@ public class Orquestator : MonoBehaviour
             distance += Vector2.Distance(_plug.transform.position, _currentPlugPosition);
             _currentPlugPosition = _plug.transform.position;
 
-            float finalPitch = _maxLength - distance / _distanceLengthRatio;
+            float remainingLength = _maxLength - distance / _distanceLengthRatio;
             // The remaining cord is clamped at zero, and reaching zero ends play, which counts as
             // failure unless the level was completed.
-            if (finalPitch < 0) finalPitch = 0;
-            if (finalPitch == 0)
+            if (remainingLength < 0) remainingLength = 0;
+            if (remainingLength == 0)
             {
                 playing = false;
             }
             // Pitch rises from _initialPitch to _maxPitch as cord runs out: sin^3 of 90 to 180
             // degrees gives 1 at empty and 0 at full.
-            float pitch = _initialPitch + (float)System.Math.Pow(System.Math.Sin((90 + (finalPitch / _maxLength) * 90) * (System.Math.PI / 180)), 3) * (_maxPitch - _initialPitch);
+            float pitch = _initialPitch + (float)System.Math.Pow(System.Math.Sin((90 + (remainingLength / _maxLength) * 90) * (System.Math.PI / 180)), 3) * (_maxPitch - _initialPitch);
             _cordSound.pitch = pitch;
             // Shows the unclamped remainder, so the display can briefly drop below zero before
             // play stops.
