@@ -11,7 +11,7 @@ public class PlugController : MonoBehaviour
     public float _maxDistanceSpeed = 10; //speed directly depends on mouse distance, preventing stops
     public float _minDistanceSpeed = 0.6f;
     public float offset = 10.02f;
-    Vector2 _current;
+    Vector2 _currentPosition;
 
     bool following;
     float distance; //distance from last frame to current
@@ -19,7 +19,7 @@ public class PlugController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        _current = GetComponent<Transform>().position;
+        _currentPosition = GetComponent<Transform>().position;
         following = false;
         distance = 0;
     }
@@ -76,8 +76,8 @@ public class PlugController : MonoBehaviour
             }
             GetComponent<Rigidbody2D>().velocity = new Vector2(speedX, speedY);
             // Adds the distance moved since the last physics step.
-            distance += Vector2.Distance(GetComponent<Transform>().position, _current);
-            _current = GetComponent<Transform>().position;
+            distance += Vector2.Distance(GetComponent<Transform>().position, _currentPosition);
+            _currentPosition = GetComponent<Transform>().position;
         }
         else
         {
